@@ -1,0 +1,42 @@
+using UnityEngine;
+
+namespace Game3
+{
+    public class CloudMaster : MonoBehaviour
+    {
+
+        public GameObject[] prefabs;
+
+        public int startSpawnCount = 50;
+
+        float ySpawn = 7.5f; 
+
+        float zMin = -50f;
+        float zMax = 50f;
+
+        float xMin = -50f;
+        float xMax = 50f;
+
+        private void Start()
+        {
+            StartSpawn();
+        }
+
+        void StartSpawn()
+        {
+            // Spreads 100 clouds over a 100 × 100 area at height 7.5.
+            for (int i = 0; i < 100; i++)
+            {
+                float f1 = Random.Range(xMin, xMax);
+                float f2 = Random.Range(zMin, zMax);
+                Spawn(new Vector3(f1, ySpawn, f2));
+            }
+        }
+
+        void Spawn(Vector3 pos)
+        {
+            int ind = Random.Range(0, prefabs.Length);
+            Instantiate(prefabs[ind], pos, transform.rotation, transform);
+        }
+    }
+}

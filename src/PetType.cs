@@ -1,0 +1,7 @@
+namespace Game3
+{
+    /// <summary>
+    /// Declaration order sets each member's int value, starting from zero.
+    /// </summary>
+    public enum PetType { cow, sheep, hen }
+}
