@@ -1,4 +1,3 @@
-using Game2.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Game2.UI;
 
 namespace Game3 {
     /// <summary>

@@ -1,0 +1,40 @@
+using Game3;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Loads the scenes that example/ builds, as the player would, for the tests.</summary>
+public static class World
+{
+    static World()
+    {
+        Scenes.Register();
+    }
+
+    /// <summary>A new game with the given pick (1 girl, 2 kid) and no save.</summary>
+    public static Player NewGame(int pick = 1)
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("pick", pick);
+        Load("game");
+        return GameMaster.Instance.player;
+    }
+
+    public static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Step(0.02f);
+        Engine.Step(0.02f);
+    }
+
+    /// <summary>Puts the player at x, z on the ground, looking level along +z.</summary>
+    public static void Walk(float x, float z)
+    {
+        Player p = GameMaster.Instance.player;
+        p.transform.position = new Vector3(x, 1, z);
+        p.transform.rotation = Quaternion.identity;
+        Camera.main.transform.localRotation = Quaternion.identity;
+    }
+}
