@@ -408,7 +408,7 @@ public static class Scenes
         Box(a.gameObject, 1, 1.5f, 1.5f, false, 0.75f);
         a.mapTarget = Off(Go("MapTarget", a.transform));
         a.mapTarget.AddComponent<MapTarget>().sprite = Art("pet");
-        Zone(a.transform, 40).AddComponent<ActiveTrigger>().botGO = a.gameObject;
+        Zone(a.transform, 100).AddComponent<ActiveTrigger>().botGO = a.gameObject;
         return a;
     }
 
@@ -419,7 +419,7 @@ public static class Scenes
         e.gameObject.AddComponent<Animator>();
         e.gameObject.AddComponent<NavMeshAgent>();
         Box(e.gameObject, 1, 2, 1, false, 1);
-        Zone(e.transform, 60).AddComponent<ActiveTrigger>().botGO = e.gameObject;
+        Zone(e.transform, 100).AddComponent<ActiveTrigger>().botGO = e.gameObject;
         Zone(e.transform, 12).AddComponent<EnemyAgrTrigger>().enemy = e;
         Engine.MakePrefab(e.gameObject);
         return e;

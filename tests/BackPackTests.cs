@@ -1,7 +1,7 @@
 using Game3;
 using Xunit;
 
-public class BackPackTests
+public class BackPackTests : GameTest
 {
     [Fact]
     public void StacksLimitsCellsAndDropsEmptyOnes()

@@ -16,11 +16,15 @@ public static class World
     /// <summary>A new game with the given pick (1 girl, 2 kid) and no save.</summary>
     public static Player NewGame(int pick = 1)
     {
+        Settle();
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("pick", pick);
         Load("game");
         return GameMaster.Instance.player;
     }
+
+    /// <summary>Lets the scene that a test left behind finish its frame before prefs change.</summary>
+    public static void Settle() => Engine.Step(0.02f);
 
     public static void Load(string scene)
     {
@@ -36,5 +40,19 @@ public static class World
         p.transform.position = new Vector3(x, 1, z);
         p.transform.rotation = Quaternion.identity;
         Camera.main.transform.localRotation = Quaternion.identity;
+    }
+}
+
+/// <summary>Fails a test when an engine message or a coroutine threw during it.</summary>
+public abstract class GameTest : System.IDisposable
+{
+    protected GameTest()
+    {
+        Engine.exceptions.Clear();
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.exceptions);
     }
 }

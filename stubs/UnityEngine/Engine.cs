@@ -20,7 +20,16 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
+        /// <summary>What engine messages and coroutines threw; as in Unity, the frame goes on.</summary>
+        public static readonly List<Exception> exceptions = new List<Exception>();
+
         internal static int NextOrder() => ++order;
+
+        internal static void Report(Exception e)
+        {
+            exceptions.Add(e);
+            Debug.LogError(e);
+        }
 
         /// <summary>Keeps a GameObject and its children out of the scene, as a prefab asset.</summary>
         public static GameObject MakePrefab(GameObject go)
@@ -259,7 +268,10 @@ namespace UnityEngine
 
         internal void Resume()
         {
-            if (done || !routine.MoveNext()) { done = true; return; }
+            bool more;
+            try { more = !done && routine.MoveNext(); }
+            catch (Exception e) { Engine.Report(e); more = false; }
+            if (!more) { done = true; return; }
             since = Engine.frame;
             switch (routine.Current)
             {
