@@ -33,14 +33,15 @@ public static class World
         Engine.Step(0.02f);
     }
 
-    /// <summary>Puts the player at x, z on the ground, looking level along +z.</summary>
+    /// <summary>Puts the player at x, z on the ground, facing +z.</summary>
     public static void Walk(float x, float z)
     {
         Player p = GameMaster.Instance.player;
         p.transform.position = new Vector3(x, 1, z);
         p.transform.rotation = Quaternion.identity;
-        Camera.main.transform.localRotation = Quaternion.identity;
     }
+
+    public static void Look(Vector3 target) => Camera.main.transform.LookAt(target);
 }
 
 /// <summary>Fails a test when an engine message or a coroutine threw during it.</summary>

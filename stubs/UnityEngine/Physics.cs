@@ -85,7 +85,8 @@ namespace UnityEngine
             a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y &&
             a.min.z < b.max.z && a.max.z > b.min.z;
 
-        // Each frame: Enter on the first frame two colliders overlap (one a trigger), Stay on each
+        // Each frame: Enter on the first frame two colliders overlap (one a trigger, the other not:
+        // like Unity's static trigger zones, two triggers don't meet), Stay on each
         // frame they do, Exit when they part; each sent to the behaviours of one object with the other.
         internal static void Triggers(ref HashSet<(Collider, Collider)> touching)
         {
@@ -94,7 +95,7 @@ namespace UnityEngine
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
-                    if ((live[i].isTrigger || live[j].isTrigger) && live[i].gameObject != live[j].gameObject &&
+                    if (live[i].isTrigger != live[j].isTrigger && live[i].gameObject != live[j].gameObject &&
                         Overlap(bounds[live[i]], bounds[live[j]]))
                         now.Add((live[i], live[j]));
             foreach (var pair in now)
