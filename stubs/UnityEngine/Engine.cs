@@ -51,13 +51,14 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtime += dt;
-            Physics.Triggers(ref touching);
+            // As in Unity, new behaviours start before the frame's physics.
             foreach (Behaviour b in Behaviours().Where(b => !b.started).ToList())
             {
                 if (!b.Live) continue;
                 b.started = true;
                 b.Send("Start");
             }
+            Physics.Triggers(ref touching);
             Send("Update");
             foreach (Coroutine c in coroutines.ToList()) c.Step();
             coroutines.RemoveAll(c => c.done);
