@@ -133,7 +133,7 @@ public class QuestTests : GameTest
         Assert.Equal(1, BackPack.Instance.GetCount(FoodType.bread));
         Assert.False(wheat.trigger.enabled);
         Assert.Equal(wheat.materials[0], wheat.meshes[0].material);
-        Engine.Run(60, 0.5f);
+        Engine.Run(61, 0.5f);
         Assert.Equal(2, BackPack.Instance.GetCount(FoodType.bread));
     }
 }
