@@ -197,10 +197,8 @@ public class CanvasMaster : MonoBehaviour {
         GameMaster.Instance.Pause();
         deathImage.SetActive(true);
 
-        // The rise-here button is disabled when coins are below risePrice.
-        if (player.GetCoins() < risePrice){
-            riseHereButton.interactable = false;
-        }      
+        // The rise-here button is enabled only when coins reach risePrice.
+        riseHereButton.interactable = player.GetCoins() >= risePrice;
     }
 
     public void RiseHereButton(){
