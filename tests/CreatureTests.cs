@@ -17,9 +17,13 @@ public class CreatureTests : GameTest
         BackPack.Instance.AddToInventory(FoodType.carrot, 3);
         CanvasMaster canvas = CanvasMaster.Instance;
         Animal cow = Object.FindObjectsOfType<Animal>().First(a => a.type == PetType.cow);
-        World.Walk(cow.transform.position.x, cow.transform.position.z - 2.5f);
-        World.Look(cow.transform.position + new Vector3(0, 0.75f, 0));
-        Engine.Run(0.2f);
+        // The player's eyes follow the wandering cow until the detector meets it.
+        for (int i = 0; i < 10 && !canvas.tameButton.activeSelf; i++)
+        {
+            World.Walk(cow.transform.position.x, cow.transform.position.z - 2.5f);
+            World.Look(cow.transform.position + new Vector3(0, 0.75f, 0));
+            Engine.Step(0.05f);
+        }
         Assert.True(canvas.tameButton.activeSelf);
         Assert.False(cow.agent.hasPath);
 

@@ -49,8 +49,9 @@ namespace UnityEngine
             frame++;
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.scaledClock += Time.deltaTime;
             Time.realtime += dt;
+            Time.time = (float)Time.scaledClock;
             // As in Unity, new behaviours start before the frame's physics.
             foreach (Behaviour b in Behaviours().Where(b => !b.started).ToList())
             {
@@ -233,7 +234,7 @@ namespace UnityEngine
     {
         public static float deltaTime, unscaledDeltaTime, time;
         public static float timeScale = 1;
-        internal static float realtime;
+        internal static double scaledClock, realtime;
     }
 
     public class YieldInstruction
@@ -276,8 +277,8 @@ namespace UnityEngine
             since = Engine.frame;
             switch (routine.Current)
             {
-                case WaitForSeconds w: { float end = Time.time + w.seconds; wait = () => Time.time >= end - 1e-5f; break; }
-                case WaitForSecondsRealtime w: { float end = Time.realtime + w.seconds; wait = () => Time.realtime >= end - 1e-5f; break; }
+                case WaitForSeconds w: { double end = Time.scaledClock + w.seconds; wait = () => Time.scaledClock >= end - 1e-6; break; }
+                case WaitForSecondsRealtime w: { double end = Time.realtime + w.seconds; wait = () => Time.realtime >= end - 1e-6; break; }
                 case AsyncOperation op: wait = () => op.isDone; break;
                 case Coroutine c: wait = () => c.done; break;
                 default: wait = () => true; break;
