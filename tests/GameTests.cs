@@ -58,7 +58,8 @@ public class GameTests : GameTest
         Object.FindObjectsOfType<Animal>()[1].Tame();
         Object.Instantiate(BuildMaster.Instance.blockInfo[2].prefab, new Vector3(7, 0, -7), Quaternion.identity);
         Engine.Step(0.02f);
-        SaveMaster.Save();
+        Engine.Send("OnApplicationPause", true);
+        Assert.True(SaveMaster.WasSaved());
 
         World.Load("game");
         player = GameMaster.Instance.player;

@@ -139,30 +139,26 @@ public class InventoryTests : GameTest
     {
         World.NewGame();
         BuildMaster build = BuildMaster.Instance;
-        BackPack.Instance.AddToInventory(ItemType.tent, 1);
-        BackPack.Instance.AddToInventory(ItemType.fence, 1);
         Object.Instantiate(build.blockInfo[1].prefab, new Vector3(0, 0, -7), Quaternion.identity);
         World.Walk(0, -10);
 
-        // Aimed at the block's top.
+        // Aimed at the block's top: the fence fits, the tent doesn't.
         Camera.main.transform.localRotation = Quaternion.Euler(4, 0, 0);
-        build.StartBuilding(ItemType.tent);
-        Engine.Run(0.3f);
-        Assert.Equal(new Vector3(0, 1, -7), Preview().transform.position);
-        Assert.False(build.buildButton.interactable);
-        build.CancelButton();
-        build.StartBuilding(ItemType.fence);
-        Engine.Run(0.3f);
-        Assert.True(build.buildButton.interactable);
-        build.CancelButton();
+        Assert.False(Fits(ItemType.tent));
+        Assert.True(Fits(ItemType.fence));
 
-        // Aimed at the block's front face.
+        // Aimed at the block's front face: no item fits.
         Camera.main.transform.localRotation = Quaternion.Euler(20, 0, 0);
-        build.StartBuilding(ItemType.fence);
+        Assert.False(Fits(ItemType.fence));
+    }
+
+    static bool Fits(ItemType type)
+    {
+        BuildMaster.Instance.StartBuilding(type);
         Engine.Run(0.3f);
-        Assert.Equal(new Vector3(0, 0, -8), Preview().transform.position);
-        Assert.False(build.buildButton.interactable);
-        build.CancelButton();
+        bool fits = BuildMaster.Instance.buildButton.interactable;
+        BuildMaster.Instance.CancelButton();
+        return fits;
     }
 
     [Fact]

@@ -42,6 +42,17 @@ public static class World
     }
 
     public static void Look(Vector3 target) => Camera.main.transform.LookAt(target);
+
+    /// <summary>Builds one item from the backpack where the player at (0, -10) aims: (0, 0, -7).</summary>
+    public static void Build(ItemType type)
+    {
+        BackPack.Instance.AddToInventory(type, 1);
+        Walk(0, -10);
+        BuildMaster.Instance.StartBuilding(type);
+        Engine.Run(0.2f);
+        BuildMaster.Instance.BuildButton();
+        Engine.Step(0.02f);
+    }
 }
 
 /// <summary>Fails a test when an engine message or a coroutine threw during it.</summary>

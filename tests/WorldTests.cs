@@ -73,11 +73,7 @@ public class WorldTests : GameTest
     {
         World.NewGame();
         QuestMaster.Instance.quests[2].isActive = true;
-        BackPack.Instance.AddToInventory(ItemType.tent, 1);
-        World.Walk(0, -10);
-        BuildMaster.Instance.StartBuilding(ItemType.tent);
-        Engine.Run(0.2f);
-        BuildMaster.Instance.BuildButton();
+        World.Build(ItemType.tent);
         GameObject sleepButton = CanvasMaster.Instance.sleepCanvas.sleepButton.gameObject;
         World.Walk(0, -7);
         Engine.Run(0.2f);
@@ -226,13 +222,8 @@ public class WorldTests : GameTest
     {
         World.NewGame();
         QuestMaster.Instance.quests[4].isActive = true;
-        BackPack.Instance.AddToInventory(ItemType.door, 1);
-        World.Walk(0, -10);
-        BuildMaster.Instance.StartBuilding(ItemType.door);
-        Engine.Run(0.2f);
-        BuildMaster.Instance.BuildButton();
+        World.Build(ItemType.door);
         Assert.Equal(1, QuestMaster.Instance.quests[4].counter[1]);
-        Engine.Step(0.02f);
         Animation anim = Object.FindObjectOfType<Door>().anim;
 
         World.Walk(0, -7);
