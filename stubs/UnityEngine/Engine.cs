@@ -37,7 +37,6 @@ namespace UnityEngine
             foreach (Transform t in go.transform.Subtree())
             {
                 t.gameObject.inScene = false;
-                t.gameObject.isPrefab = true;
                 objects.Remove(t.gameObject);
             }
             return go;
