@@ -116,7 +116,7 @@ namespace Game3{
         }
         /// <summary>
         /// Keys on the enum's integer value: 0 shows the backpack button, 1 marks the tent as
-        /// built, Score1000XP opens the world's end, and any other value does nothing.
+        /// built, 8 (Score1000XP) opens the world's end, and any other value does nothing.
         /// </summary>
         private void QuestDoneActions(Quests q){
             int i = (int)q;
@@ -126,7 +126,7 @@ namespace Game3{
             else if(i == 1){
                 GameMaster.Instance.TentWasBuild();
             }
-            else if(q == Quests.Score1000XP){
+            else if(i == 8){
                 endWorld.OpenPath(true);
             }
         }
