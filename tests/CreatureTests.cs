@@ -85,12 +85,14 @@ public class CreatureTests : GameTest
         Assert.Equal(8, enemies.Length);
         Assert.All(enemies, e => Assert.True(Distance(e, player) > 15));
 
+        // Those within 30 of the player stay (a unit's margin either side for their wandering).
         WeatherMaster.Instance.ChangeTimeOfDayButton();
-        List<Enemy> near = enemies.Where(e => Distance(e, player) <= 29.5f).ToList();
+        List<Enemy> near = enemies.Where(e => Distance(e, player) < 29).ToList();
+        List<Enemy> far = enemies.Where(e => Distance(e, player) > 31).ToList();
         Engine.Step(0.02f);
         Engine.Run(2.1f);
-        Assert.Equal(near.Count, enemies.Count(e => e != null));
         Assert.All(near, e => Assert.True(e != null));
+        Assert.All(far, e => Assert.True(e == null));
     }
 
     [Fact]
