@@ -182,7 +182,7 @@ public static class Scenes
         }
         for (int i = 0; i < 4; i++) MakeResource(i % 2 == 0 ? ResourceType.tree : ResourceType.stone, 10 + 4 * i, 15, pickMesh);
         for (int i = 0; i < 3; i++) MakeAnimal((PetType)i, apple.gameObject, -15 - 5 * i, 10);
-        for (int i = 0; i < 3; i++) Instantiate(apple, new Vector3(-4 - 2 * i, 0, 4), Quaternion.identity);
+        for (int i = 0; i < 3; i++) Object.Instantiate(apple, new Vector3(-4 - 2 * i, 0, 4), Quaternion.identity);
 
         // Lights, cameras, weather and clouds.
         Light light0 = Add<Light>("Light0");
@@ -245,8 +245,8 @@ public static class Scenes
         // The start environment: the first chest and the backpack of the first quest.
         GameObject startEnvironment = Go("StartEnvironment");
         Chest chest = MakeChest();
-        Instantiate(chest, new Vector3(3, 0, 3), Quaternion.identity, startEnvironment.transform);
-        Instantiate(backpackItem, backpackItem.transform.position, Quaternion.identity, startEnvironment.transform);
+        Object.Instantiate(chest, new Vector3(3, 0, 3), Quaternion.identity, startEnvironment.transform);
+        Object.Instantiate(backpackItem, backpackItem.transform.position, Quaternion.identity, startEnvironment.transform);
         WorldMaster world = Add<WorldMaster>("WorldMaster");
         world.memorizedObjects = new MemorizedObject[] { chest };
 
@@ -335,9 +335,6 @@ public static class Scenes
         master.startEnvironment = startEnvironment;
         master.startPosition = startPosition;
     }
-
-    static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object =>
-        Object.Instantiate(original, position, rotation, parent);
 
     static void Set(Weather w, WeatherType type, float fogStart, float intensity, Color bg, Color cloud)
     {
