@@ -174,10 +174,12 @@ namespace Game3{
         }
         /// <summary>
         /// Pickups are respawned at their prefab's own position. The side effects of finished
-        /// quests are replayed because they are not stored in the save.
+        /// quests are replayed because they are not stored in the save. Names and descriptions
+        /// are looked up again, since the save holds them in the language it was made in.
         /// </summary>
         public void SetData(QuestsData qd){
             quests = qd.quests;
+            Start();
             for (int i = 0; i < qd.items.Count; i++){
                 PickUpQuestItem pq = GetItemPrefab(qd.items[i]);
                 Instantiate(pq, pq.transform.position, pq.transform.rotation);

@@ -85,6 +85,25 @@ public class GameTests : GameTest
     }
 
     [Fact]
+    public void ALoadedGameNamesItsQuestsInTheLanguageChosenBeforeTheSave()
+    {
+        World.NewGame();
+        LocalizationManager lm = LocalizationManager.Instance;
+        try
+        {
+            lm.ChangeLanguage(enumLang.Russian);
+            SaveMaster.Save();
+            World.Load("game");
+            Assert.Equal("Подними рюкзак", QuestMaster.Instance.quests[0].name);
+            Assert.Equal(lm.GetByKey("250"), QuestMaster.Instance.quests[0].description);
+        }
+        finally
+        {
+            lm.ChangeLanguage(enumLang.English);
+        }
+    }
+
+    [Fact]
     public void AnOpenedChestAndAPickedBackpackStayGoneAfterLoading()
     {
         World.NewGame();
