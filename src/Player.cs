@@ -116,8 +116,9 @@ namespace Game3
             Rise();
         }
         public void RiseInCamp(){
-            if (GameMaster.Instance.haveTent){
-                transform.position = FindObjectOfType<Tent>().transform.position;
+            Tent tent = FindObjectOfType<Tent>();
+            if (GameMaster.Instance.haveTent && tent != null){
+                transform.position = tent.transform.position;
             }
             else{
                 transform.position = GameMaster.Instance.startPosition.position;

@@ -164,4 +164,25 @@ public class CombatTests : GameTest
         canvas.RiseInCampButton();
         Assert.Equal(tent.transform.position, player.transform.position);
     }
+
+    [Fact]
+    public void RisingInCampAfterTheTentWasTakenBackRisesAtTheStart()
+    {
+        Player player = World.NewGame();
+        QuestMaster.Instance.DoAction(Actions.pickUpBackPack);
+        World.Build(ItemType.tent);
+        Assert.True(GameMaster.Instance.haveTent);
+        World.Look(new Vector3(0, 0.5f, -7));
+        Engine.Run(0.2f);
+        Object.FindObjectOfType<Detector>().Take();
+        Engine.Step(0.02f);
+        Assert.True(Object.FindObjectOfType<Tent>() == null);
+        player.Eat(-10);
+        player.GetDamage(9);
+        Engine.Run(30.1f, 0.1f);
+        Assert.True(CanvasMaster.Instance.deathImage.activeSelf);
+        CanvasMaster.Instance.RiseInCampButton();
+        Assert.False(CanvasMaster.Instance.deathImage.activeSelf);
+        Assert.Equal(new Vector3(0, 1, 0), player.transform.position);
+    }
 }
