@@ -1,7 +1,7 @@
 // Stand-in for Unity's built-in components and services that src/ calls: Animator, Animation,
 // ParticleSystem, Light, Camera, RenderSettings, Material, MeshRenderer, Sprite, Canvas, Debug,
-// Application, PlayerPrefs (a JSON file beside the program) and JsonUtility (handed on to
-// Newtonsoft.Json). There is no renderer or sound. Written from src/'s calls; not Unity.
+// Application, PlayerPrefs (a JSON file beside the program, written on Save and, as Unity does on
+// quit, when the program ends) and JsonUtility (handed on to Newtonsoft.Json). There is no renderer or sound. Written from src/'s calls; not Unity.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -116,6 +116,8 @@ namespace UnityEngine
     {
         static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
         static Dictionary<string, object> prefs;
+
+        static PlayerPrefs() => AppDomain.CurrentDomain.ProcessExit += (sender, e) => Save();
 
         static Dictionary<string, object> Prefs => prefs ??= File.Exists(file)
             ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file))
