@@ -1,5 +1,6 @@
-// Stand-in for Unity's physics: axis-aligned box colliders, raycasts and trigger messages.
-// Written from src/'s calls; not Unity (no rigidbodies, no rotation of boxes).
+// Stand-in for Unity's physics: box colliders, raycasts and trigger messages. A box turned with its
+// transform is tested as the axis-aligned bounds of its rotated corners. Written from src/'s calls;
+// not Unity (no rigidbodies).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,11 +24,16 @@ namespace UnityEngine
         internal override (Vector3 min, Vector3 max) Bounds()
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 c = transform.position + Vector3.Scale(scale, center);
+            Quaternion r = transform.rotation;
+            Vector3 c = transform.position + r * Vector3.Scale(scale, center);
             Vector3 h = Vector3.Scale(scale, size) / 2;
-            h = new Vector3(Math.Abs(h.x), Math.Abs(h.y), Math.Abs(h.z));
+            // The bounds of the rotated corners: each rotated half axis reaches its absolute
+            // length along every world axis.
+            h = Abs(r * new Vector3(h.x, 0, 0)) + Abs(r * new Vector3(0, h.y, 0)) + Abs(r * new Vector3(0, 0, h.z));
             return (c - h, c + h);
         }
+
+        static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
     }
 
     public struct RaycastHit
