@@ -1,7 +1,8 @@
 // Stand-in for Unity's built-in components and services that src/ calls: Animator, Animation,
 // ParticleSystem, Light, Camera, RenderSettings, Material, MeshRenderer, Sprite, Canvas, Debug,
 // Application, PlayerPrefs (a JSON file beside the program, written on Save and, as Unity does on
-// quit, when the program ends) and JsonUtility (handed on to Newtonsoft.Json). There is no renderer or sound. Written from src/'s calls; not Unity.
+// quit, when the program ends) and JsonUtility (handed on to Newtonsoft.Json). There is no renderer
+// or sound. Written from src/'s calls; not Unity.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
