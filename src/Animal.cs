@@ -144,15 +144,15 @@ namespace Game3{
             float y = player.transform.position.y + 2;
             Vector2 dir = Random.insideUnitCircle;
             result = new Vector3(dir.x * dist, y, dir.y * dist);
-            // Keeps the target at least 3 units from the player along x.
+            // Keeps the target at least 3 units from the player along x and z.
             if (result.x >= 0)
                 result.x += 3;
             else
                 result.x -= 3;
-            if (result.y >= 0)
-                result.y += 3;
+            if (result.z >= 0)
+                result.z += 3;
             else 
-                result.y -= 3;
+                result.z -= 3;
             result.x += player.transform.position.x;
             result.z += player.transform.position.z;
             return result;

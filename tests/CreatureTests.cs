@@ -69,6 +69,14 @@ public class CreatureTests : GameTest
         Assert.Equal(food + 1, Object.FindObjectsOfType<PickUpItem>().Length);
         Assert.True(Distance(hen, player) < 20);
 
+        // A unit up, as on a block, the player still leads it to the ground below.
+        hen.transform.position = new Vector3(60, 0, -60);
+        World.Walk(60, -85);
+        player.transform.position += Vector3.up;
+        Engine.Run(2.5f);
+        Assert.Equal(hen.moveSpeed, hen.agent.speed);
+        Assert.True(hen.agent.hasPath);
+
         // Far from the player its trigger zone puts it to rest.
         World.Walk(hen.transform.position.x + 100, hen.transform.position.z);
         Engine.Step(0.05f);
