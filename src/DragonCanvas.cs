@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 namespace Game3{
 /// <summary>
-/// A world-space health bar that turns toward the main camera every frame.
+/// A world-space health bar that turns its face to the main camera every frame. UI shows on the
+/// side its forward axis points away from, so forward points from the camera to the canvas.
 /// </summary>
 public class DragonCanvas : MonoBehaviour {
 
@@ -17,7 +18,7 @@ public class DragonCanvas : MonoBehaviour {
 	}
 
 	void Update () {
-        canvas.transform.LookAt(Camera.main.transform.position);
+        canvas.transform.LookAt(2 * canvas.transform.position - Camera.main.transform.position);
 	}
 
     public void SetHp(int hp, int maxHp){

@@ -72,11 +72,12 @@ namespace Game3
         }
 
         /// <summary>
-        /// timer advances only while something is inside. With damageInterval 0.5, steady contact
+        /// timer advances only while the player is inside. With damageInterval 0.5, steady contact
         /// deals 1 damage roughly every 0.5 s.
         /// </summary>
         private void OnTriggerStay(Collider other)
         {
+            if (other.GetComponent<Player>() == null) return;
             timer += Time.deltaTime;
             if(timer-interval>damageInterval)
             {

@@ -132,10 +132,19 @@ public class CreatureTests : GameTest
         Player player = World.NewGame();
         Dragon dragon = Object.FindObjectOfType<Dragon>();
         Vector3 d = dragon.transform.position;
-        World.Walk(d.x, d.z + 10);
+        // Just past the flame's reach the player is unhurt, though a rock stands in the flame.
+        new GameObject("Rock").AddComponent<BoxCollider>().transform.position = d + new Vector3(0, 2, 8);
+        World.Walk(d.x, d.z + 14.6f);
         Engine.Run(1.2f);
         Assert.True(dragon.fireBreath.fire.isPlaying);
+        Assert.Equal(10, player.GetHp());
+        World.Walk(d.x, d.z + 10);
+        Engine.Run(1.2f);
         Assert.True(player.GetHp() <= 8);
+        // The hp bar's face is turned to the camera: its forward axis points away from it.
+        Transform bar = dragon.dragonCanvas.transform;
+        Vector3 eye = Camera.main.transform.position;
+        Assert.True(Vector3.Distance(bar.position + bar.forward, eye) > Vector3.Distance(bar.position, eye));
 
         // Leaving its zone ends the fight: the breath stops and the dragon flies.
         World.Walk(d.x, d.z + 40);
