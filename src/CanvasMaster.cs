@@ -330,15 +330,15 @@ public class CanvasMaster : MonoBehaviour {
 
         List<Transform> rList = new List<Transform>();
 
-       // Block rewards use slot i, while item and food rewards append at rList.Count. Slots 0 and
-       // 1 hold these; a third such reward would land in slot 2, the coin slot.
+       // Block, item and food rewards append at rList.Count. Slots 0 and 1 hold these; a third
+       // such reward would land in slot 2, the coin slot.
        for (int i = 0; i < currentQuest.blockReward.Length; i++) {
             if (currentQuest.blockRewardCount[i] > 0){
             
-                rewardImage[i].gameObject.SetActive(true);
-                rewardImage[i].sprite = ItemMaster.Instance.GetCellInfo(currentQuest.blockReward[i]).sprite;
-                itemRewardCount[i].text = currentQuest.blockRewardCount[i].ToString();
-                rList.Add(rewardImage[i].transform);
+                rewardImage[rList.Count].gameObject.SetActive(true);
+                rewardImage[rList.Count].sprite = ItemMaster.Instance.GetCellInfo(currentQuest.blockReward[i]).sprite;
+                itemRewardCount[rList.Count].text = currentQuest.blockRewardCount[i].ToString();
+                rList.Add(rewardImage[rList.Count].transform);
                 BackPack.Instance.AddToInventory(currentQuest.blockReward[i], currentQuest.blockRewardCount[i]);
             }
         }

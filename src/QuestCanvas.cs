@@ -161,10 +161,10 @@ namespace Game3
                 {
                     if (q.blockRewardCount[j] > 0)
                     {
-                        rewardImage[j].gameObject.SetActive(true);
-                        rewardImage[j].sprite = ItemMaster.Instance.GetCellInfo(q.blockReward[j]).sprite;
-                        itemRewardCount[j].text = q.blockRewardCount[j].ToString();
-                        rewards.Add(rewardImage[j].transform);
+                        rewardImage[rewards.Count].gameObject.SetActive(true);
+                        rewardImage[rewards.Count].sprite = ItemMaster.Instance.GetCellInfo(q.blockReward[j]).sprite;
+                        itemRewardCount[rewards.Count].text = q.blockRewardCount[j].ToString();
+                        rewards.Add(rewardImage[rewards.Count].transform);
 
                     }
                 }

@@ -82,6 +82,14 @@ public class QuestTests : GameTest
         Assert.True(screen.rewardImage[3].gameObject.activeSelf);
         Assert.Equal("5", screen.hpRewardCount.text);
         Assert.Equal("2", screen.itemRewardCount[0].text);
+        // A block reward after one of none takes the first slot.
+        quests.quests[2].blockReward = new[] { BlockType.plank, BlockType.stone };
+        quests.quests[2].blockRewardCount = new[] { 0, 3 };
+        screen.QuestButton(0);
+        Assert.True(screen.rewardImage[0].gameObject.activeSelf);
+        Assert.Equal("3", screen.itemRewardCount[0].text);
+        Assert.True(screen.rewardImage[1].gameObject.activeSelf);
+        Assert.Equal("2", screen.itemRewardCount[1].text);
 
         screen.CloseCanvas();
         Assert.True(CanvasMaster.Instance.gameCanvas.enabled);
