@@ -69,6 +69,7 @@ namespace Game3
             canvas.enabled = true;
 
             currentReward = type;
+            watchButton.interactable = rewardEnable[type];
 
             // The game is paused only when this opens over the game canvas. CloseCanvas resumes it
             // under the same condition.

@@ -177,6 +177,10 @@ public class WorldTests : GameTest
             rewards.OpenCanvas(1);
             Engine.Step(0.02f);
             Assert.True(rewards.watchButton.interactable);
+            rewards.OpenCanvas(0);
+            Engine.Step(0.02f);
+            Assert.False(rewards.watchButton.interactable);
+            rewards.OpenCanvas(1);
             rewards.WatchAd();
             Assert.Equal(10, player.GetHp());
             rewards.OpenCanvas(0);
