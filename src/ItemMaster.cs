@@ -85,6 +85,7 @@ namespace Game3
         }
     }
 
+    [System.Serializable]
     public class ItemMasterCell
     {
         /// <summary>
