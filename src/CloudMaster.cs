@@ -24,8 +24,8 @@ namespace Game3
 
         void StartSpawn()
         {
-            // Spreads 100 clouds over a 100 × 100 area at height 7.5.
-            for (int i = 0; i < 100; i++)
+            // Spreads startSpawnCount clouds over a 100 × 100 area at height 7.5.
+            for (int i = 0; i < startSpawnCount; i++)
             {
                 float f1 = Random.Range(xMin, xMax);
                 float f2 = Random.Range(zMin, zMax);
