@@ -328,20 +328,20 @@ namespace Game3
         }
 
         /// <summary>
-        /// Picks a point around the player's x and z at the dragon's current height; x ends up 10
-        /// to 15 units from the player.
+        /// Picks a point around the player's x and z, 10 above the dragon's current height; x and z
+        /// each end up 10 to 15 units from the player.
         /// </summary>
         private Vector3 RandomPos()
         {
             Vector3 pos;
-            float weigth = 5.0f, y = transform.position.y;
+            float weigth = 5.0f, y = transform.position.y + 10;
             Vector2 xz = Random.insideUnitCircle;
 
             pos = new Vector3(xz.x * weigth, y, xz.y * weigth);
             if (pos.x >= 0) pos.x += 10;
             else pos.x -= 10;
-            if (pos.y >= 0) pos.y += 10;
-            else pos.y -= 10;
+            if (pos.z >= 0) pos.z += 10;
+            else pos.z -= 10;
             pos.x += player.transform.position.x;
             pos.z += player.transform.position.z;
             return pos;
