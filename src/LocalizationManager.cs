@@ -77,6 +77,7 @@ public class LocalizationManager : MonoBehaviour {
           yield return www.Send();
 
           dataAsJson = www.downloadHandler.text;
+          www.Dispose();
         } else {
             dataAsJson  = File.ReadAllText(filePath);
         }
@@ -93,7 +94,9 @@ public class LocalizationManager : MonoBehaviour {
 
     void InitializeLocalization(enumLang lang){
         string fileName = Languages.GetPath(lang);
-        // Started by name, so StopCoroutine can target it by the same string.
+        // Started by name, so StopCoroutine can target it by the same string: a load still
+        // waiting for its request stops before the new one starts on a new table.
+        StopCoroutine("LoadLocalizedTextOnAndroid");
         StartCoroutine("LoadLocalizedTextOnAndroid", fileName);
         // The language is saved before loading finishes. An unlisted lang saves "", which brings
         // back system-language detection on the next launch.

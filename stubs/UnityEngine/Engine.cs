@@ -99,9 +99,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(Behaviour b)
+        internal static void StopCoroutines(Behaviour b, string name = null)
         {
-            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)b)) c.done = true;
+            foreach (Coroutine c in coroutines.Where(c => c.owner == (object)b && (name == null || c.name == name)))
+                c.done = true;
         }
 
         static void DestroyPending()
@@ -251,6 +252,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string name;
         internal bool done;
         Func<bool> wait = () => true;
         int since;

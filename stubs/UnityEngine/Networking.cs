@@ -11,7 +11,7 @@ namespace UnityEngine.Networking
         public string text;
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         string url;
         public DownloadHandler downloadHandler = new DownloadHandler();
@@ -24,6 +24,11 @@ namespace UnityEngine.Networking
             downloadHandler.text = uri.IsFile ? File.ReadAllText(uri.LocalPath)
                 : new HttpClient().GetStringAsync(uri).GetAwaiter().GetResult();
             return new AsyncOperation { progress = 1, isDone = true };
+        }
+
+        // The text is read whole in Send, so nothing is held open here.
+        public void Dispose()
+        {
         }
     }
 }
