@@ -63,6 +63,8 @@ namespace Game3
             Color c2 = bg.color;
             c2.a = 1;
             bg.color = c2;
+            // The clock jumps to 6 while the screen is black.
+            WorldMaster.Instance.SetHour(6);
 
             yield return new WaitForSecondsRealtime(0.3f);
 
@@ -78,8 +80,6 @@ namespace Game3
             c3.a = 0;
             bg.color = c3;
 
-            // The clock jumps to 6 only after the fade-out has finished.
-            WorldMaster.Instance.SetHour(6);
             CloseCanvas();
         }
     }
