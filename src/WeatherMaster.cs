@@ -226,8 +226,8 @@ namespace Game3
                 yield return new WaitForSeconds(0.1f);
                 if (timeOfDay == TimeOfDay.Day)
                 {
-                    Light0.intensity = Mathf.Lerp(Light0.intensity, dayIntensity0, step);
-                    Light1.intensity = Mathf.Lerp(Light1.intensity, dayIntensity1, step);
+                    Light0.intensity = Mathf.Lerp(Light0.intensity, cWeather.intencityCoeff * dayIntensity0, step);
+                    Light1.intensity = Mathf.Lerp(Light1.intensity, cWeather.intencityCoeff * dayIntensity1, step);
                     RenderSettings.fogColor = Color.Lerp(RenderSettings.fogColor, cWeather.bgDayColor, step);
                     cam.backgroundColor = Color.Lerp(cam.backgroundColor, cWeather.bgDayColor, step);
                     cloudsMaterial.color = Color.Lerp(cloudsMaterial.color, cWeather.cloudColor, step);
@@ -245,8 +245,8 @@ namespace Game3
 
             if (timeOfDay == TimeOfDay.Day)
             {
-                Light0.intensity = dayIntensity0;
-                Light1.intensity = dayIntensity1;
+                Light0.intensity = cWeather.intencityCoeff * dayIntensity0;
+                Light1.intensity = cWeather.intencityCoeff * dayIntensity1;
                 RenderSettings.fogColor = cWeather.bgDayColor;
                 cam.backgroundColor = cWeather.bgDayColor;
                 cloudsMaterial.color = cWeather.cloudColor;
