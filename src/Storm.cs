@@ -16,18 +16,25 @@ namespace Game3
         public Canvas lightningPrefab;
 
         float lightLastTime;
+        Coroutine stopping, storming;
 
+        /// <summary>
+        /// A stop or lightning loop left from a Cancel moments before is ended first, so it can't
+        /// stop this rain or run beside the new loop.
+        /// </summary>
         public override void Apply()
         {
             isActive = true;
+            if (stopping != null) StopCoroutine(stopping);
+            if (storming != null) StopCoroutine(storming);
             StartCoroutine(ItsRain());
-            StartCoroutine(ItsStorm());
+            storming = StartCoroutine(ItsStorm());
         }
 
         public override void Cancel()
         {
             isActive = false;
-            StartCoroutine(StopRain());
+            stopping = StartCoroutine(StopRain());
         }
 
         /// <summary>
