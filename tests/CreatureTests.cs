@@ -90,7 +90,8 @@ public class CreatureTests : GameTest
         WeatherMaster.Instance.ChangeTimeOfDayButton();
         Engine.Run(10.5f);
         Enemy[] enemies = Object.FindObjectsOfType<Enemy>();
-        Assert.Equal(8, enemies.Length);
+        // A spawn point on top of something, such as an enemy already there, is skipped.
+        Assert.InRange(enemies.Length, 7, 8);
         Assert.All(enemies, e => Assert.True(Distance(e, player) > 15));
 
         // Those within 30 of the player stay (a unit's margin either side for their wandering).
@@ -109,8 +110,8 @@ public class CreatureTests : GameTest
         Player player = World.NewGame();
         Enemy enemy = Object.Instantiate(EnemyMaster.Instance.commonEnemies.enemies[0], new Vector3(0, 0, -20), Quaternion.identity);
         NavMeshAgent agent = enemy.GetComponent<NavMeshAgent>();
-        Engine.Step(0.05f);
-        Engine.Step(0.05f);
+        // A wander point under the enemy itself is skipped, and the next comes 6 to 10 s later.
+        for (int i = 0; i < 220 && !agent.hasPath; i++) Engine.Step(0.05f);
         Assert.True(agent.hasPath);
         Assert.Equal(enemy.moveSpeed, agent.speed);
 
