@@ -13,14 +13,12 @@ namespace Game3{
         /// Only colliders with a Player component switch the bot on; leaving switches it off.
         /// </summary>
         private void OnTriggerEnter(Collider other) {
-            Player player;
-            player = other.GetComponent<Player>();
+            Player player = other.GetComponent<Player>();
             if (player != null)
                 bot.Active(true);
         }
         private void OnTriggerExit(Collider other) {
-            Player player;
-            player = other.GetComponent<Player>();
+            Player player = other.GetComponent<Player>();
             if (player != null)
                 bot.Active(false);
         }

@@ -108,9 +108,7 @@ namespace Game3{
             }
         }
         float DistToPlayer() {
-            float result = 0;
-            result = Vector3.Distance(transform.position, player.transform.position);
-            return result;
+            return Vector3.Distance(transform.position, player.transform.position);
         }
         protected virtual void RandomAction() {
             RandomMoving();

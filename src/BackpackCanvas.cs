@@ -177,20 +177,15 @@ namespace Game3{
         /// The use and delete buttons are visible only while a slot is selected.
         /// </summary>
         private void RefreshSelect(){
-            int n = current;
             for (int i = 0; i < 8; i++){
-                if(i == n){
+                if(i == current){
                     selImages[i].enabled = true;
                 }
                 else{
                     selImages[i].enabled = false;
                 }
             }
-            bool b;
-            if(n != -1){
-                b = true;
-            }
-            else b = false;
+            bool b = current != -1;
             useButton.SetActive(b);
             delButton.SetActive(b);
         }

@@ -102,8 +102,7 @@ public class CanvasMaster : MonoBehaviour {
     }
 
     public void Pause(){
-        bool s = GameMaster.Instance.Pause(); 
-        gameCanvas.enabled = !s;
+        gameCanvas.enabled = !GameMaster.Instance.Pause();
     }
 
     public void PauseButton(){

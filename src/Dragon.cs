@@ -275,8 +275,7 @@ namespace Game3
 
         private float DistToPlayer()
         {
-            float dist = Vector3.Distance(transform.position, player.transform.position);
-            return dist;
+            return Vector3.Distance(transform.position, player.transform.position);
         }
 
         /// <summary>

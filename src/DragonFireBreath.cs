@@ -65,10 +65,9 @@ namespace Game3
         private float Angle()
         {
             float catet = player.transform.position.y - transform.position.y + 1,
-                gipot = Vector3.Distance(player.transform.position, transform.position),
-                angle = Mathf.Sin(catet / gipot);
+                gipot = Vector3.Distance(player.transform.position, transform.position);
 
-            return angle;
+            return Mathf.Sin(catet / gipot);
         }
 
         /// <summary>

@@ -69,8 +69,7 @@ namespace Game3 {
         }
 
         private float DistToPlayer() {
-            float dist = Vector3.Distance(transform.position, player.transform.position);
-            return dist;
+            return Vector3.Distance(transform.position, player.transform.position);
         }
 
         private void RotateOnPlayer() {
@@ -87,8 +86,7 @@ namespace Game3 {
         /// the dying state, where it is disabled.
         /// </summary>
         protected void RandomMoving() {
-            Vector3 pos = Vector3.zero;
-            pos = RayCastInPos(RandomPos());
+            Vector3 pos = RayCastInPos(RandomPos());
             if (pos != Vector3.zero)
             {
                 if(agent.enabled) agent.SetDestination(pos);
@@ -135,9 +133,7 @@ namespace Game3 {
         /// True when the player is farther than dist; used to vanish distant enemies at daybreak.
         /// </summary>
         public bool CheckDistanceToVarnish(float dist) {
-            float d = DistToPlayer();
-            if(d > dist) return true;
-            return false;
+            return DistToPlayer() > dist;
         }
         private void StopAgr() {
             agr = false;

@@ -94,7 +94,7 @@ public class Map : MonoBehaviour {
         if (gameMaster.targets.Count > targetsImages.Count){
             int c = gameMaster.targets.Count - targetsImages.Count;
             for (int i = 0; i < c; i++) {
-                Image obj = Instantiate (targetImagePrefab, targetsTransform) as Image;
+                Image obj = Instantiate (targetImagePrefab, targetsTransform);
                 targetsImages.Add(obj);
             }
         } else {

@@ -66,11 +66,9 @@ namespace Game3{
                 if (quests[i].isActive){
                     for (int j = 0; j < quests[i].action.Length; j++){
                         if (a == quests[i].action[j]){
-                            {
-                                quests[i].counter[j]++;
-                                if (CheckDone(i)){
-                                    QuestCompleted(i);
-                                }
+                            quests[i].counter[j]++;
+                            if (CheckDone(i)){
+                                QuestCompleted(i);
                             }
                         }
                     }

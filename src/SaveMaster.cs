@@ -7,7 +7,6 @@ namespace Game3
     {
         public static void Save()
         {
-            int i = 0;
             List<string> s = new List<string>();
 
             // Position in this list is the save key; Load reads entries back by the same
@@ -22,7 +21,6 @@ namespace Game3
             // Keys are the strings "0" to "5".
             for (int j = 0; j < s.Count; j++)
                 PlayerPrefs.SetString(j.ToString(), s[j]);
-            i = s.Count;
 
             PlayerPrefs.SetInt("time", WorldMaster.Instance.GetHour());
 
@@ -32,7 +30,7 @@ namespace Game3
             }
 
             // Load restores nothing while "jc" is zero or absent.
-            PlayerPrefs.SetInt("jc", i);
+            PlayerPrefs.SetInt("jc", s.Count);
             PlayerPrefs.SetString("wasSaved", "wasSaved");
             PlayerPrefs.Save();
         }
@@ -62,10 +60,7 @@ namespace Game3
         public static bool WasSaved()
         {
             // Only Save sets this marker; DeleteAllSaves removes it.
-            if (PlayerPrefs.GetString("wasSaved") == "wasSaved")
-                return true;
-            else
-                return false;
+            return PlayerPrefs.GetString("wasSaved") == "wasSaved";
         }
 
         public static void DeleteAllSaves()
