@@ -113,18 +113,17 @@ namespace Game3{
             AddQuest(0);
         }
         /// <summary>
-        /// Keys on the enum's integer value: 0 shows the backpack button, 1 marks the tent as
-        /// built, 8 (Score1000XP) opens the world's end, and any other value does nothing.
+        /// PickUpBackpack shows the backpack button, SetUpTent marks the tent as built,
+        /// Score1000XP opens the world's end, and any other quest does nothing.
         /// </summary>
         private void QuestDoneActions(Quests q){
-            int i = (int)q;
-            if(i == 0){
+            if(q == Quests.PickUpBackpack){
                 CanvasMaster.Instance.backpackButton.SetActive(true);
             }
-            else if(i == 1){
+            else if(q == Quests.SetUpTent){
                 GameMaster.Instance.TentWasBuild();
             }
-            else if(i == 8){
+            else if(q == Quests.Score1000XP){
                 endWorld.OpenPath(true);
             }
         }

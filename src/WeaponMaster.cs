@@ -127,7 +127,7 @@ namespace Game3
 
 			yield return new WaitForSeconds(castDelay);
 
-			LayerMask layer = 50176;
+			LayerMask layer = (1 << 10) | (1 << 14) | (1 << 15);
 
 			//Raycast
 			var source = transform.position;
