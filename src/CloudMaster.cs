@@ -27,9 +27,9 @@ namespace Game3
             // Spreads startSpawnCount clouds over a 100 × 100 area at height 7.5.
             for (int i = 0; i < startSpawnCount; i++)
             {
-                float f1 = Random.Range(xMin, xMax);
-                float f2 = Random.Range(zMin, zMax);
-                Spawn(new Vector3(f1, ySpawn, f2));
+                float x = Random.Range(xMin, xMax);
+                float z = Random.Range(zMin, zMax);
+                Spawn(new Vector3(x, ySpawn, z));
             }
         }
 

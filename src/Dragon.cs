@@ -333,10 +333,10 @@ namespace Game3
         private Vector3 RandomPos()
         {
             Vector3 pos;
-            float weigth = 5.0f, y = transform.position.y + 10;
+            float radius = 5.0f, y = transform.position.y + 10;
             Vector2 xz = Random.insideUnitCircle;
 
-            pos = new Vector3(xz.x * weigth, y, xz.y * weigth);
+            pos = new Vector3(xz.x * radius, y, xz.y * radius);
             if (pos.x >= 0) pos.x += 10;
             else pos.x -= 10;
             if (pos.z >= 0) pos.z += 10;

@@ -119,11 +119,11 @@ namespace Game3 {
         private Vector3 RandomPos()
         {
             Vector3 pos;
-            float weigth = 6;
+            float radius = 6;
             float y = transform.position.y+2;
             Vector2 xz = Random.insideUnitCircle;
 
-            pos = new Vector3(xz.x * weigth, y, xz.y * weigth);
+            pos = new Vector3(xz.x * radius, y, xz.y * radius);
             pos.x += transform.position.x;
             pos.z += transform.position.z;
             return pos;
@@ -132,7 +132,7 @@ namespace Game3 {
         /// <summary>
         /// True when the player is farther than dist; used to vanish distant enemies at daybreak.
         /// </summary>
-        public bool CheckDistanceToVarnish(float dist) {
+        public bool CheckDistanceToVanish(float dist) {
             return DistToPlayer() > dist;
         }
         private void StopAgr() {
@@ -189,7 +189,7 @@ namespace Game3 {
         /// <summary>
         /// Removes the enemy without death particles.
         /// </summary>
-        public void Varnish()
+        public void Vanish()
         {
             StartCoroutine(Die(false));
         }

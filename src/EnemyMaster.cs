@@ -54,12 +54,12 @@ namespace Game3 {
         }
 
         /// <summary>
-        /// Iterates backwards because Varnish removes the enemy from the list during the loop.
+        /// Iterates backwards because Vanish removes the enemy from the list during the loop.
         /// Enemies within varnishDistance stay.
         /// </summary>
         private void VanishEnemies() {
             for(int i = enemies.Count-1; i >= 0; i--) {
-                if(enemies[i].CheckDistanceToVarnish(varnishDistance)) enemies[i].Varnish();
+                if(enemies[i].CheckDistanceToVanish(varnishDistance)) enemies[i].Vanish();
             }
         }
 

@@ -163,9 +163,9 @@ namespace Game3{
         public QuestsData GetData(){
             QuestsData d = new QuestsData();
             d.quests = quests;
-            PickUpQuestItem [] piar = FindObjectsOfType<PickUpQuestItem>();
-            for (int i = 0; i < piar.Length; i++){
-                d.items.Add(piar[i].item);
+            PickUpQuestItem [] pickUps = FindObjectsOfType<PickUpQuestItem>();
+            for (int i = 0; i < pickUps.Length; i++){
+                d.items.Add(pickUps[i].item);
             }
             return d;
         }

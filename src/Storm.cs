@@ -83,14 +83,14 @@ namespace Game3
 
                 if (timer <= 0)
                 {
-                    SpawnLingtning();
+                    SpawnLightning();
                     timer = Random.Range(lightDelayMin, lightDelayMax);
                 }
 
             } while (isActive);
         }
 
-        void SpawnLingtning()
+        void SpawnLightning()
         {
             Vector3 spawnPoint;
             // Mathf.Cos and Sin take radians, so q is read as radians. Points still lie 200–499

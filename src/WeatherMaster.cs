@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The order matters: ChoiseWeather turns the numbers 0, 1 and 2 into Sunny, Fog and Rain.
+/// The order matters: ChooseWeather turns the numbers 0, 1 and 2 into Sunny, Fog and Rain.
 /// </summary>
 public enum WeatherType { Sunny, Fog, Rain}
 
@@ -89,7 +89,7 @@ namespace Game3
             timer -= Time.deltaTime;
             if (timer <= 0)
             {
-                ChoiseWeather();
+                ChooseWeather();
                 // The integer overload gives 0..59, so the next delay is 120 + (-30..29), which is
                 // 90..149 seconds.
                 float t = Random.Range(0, 60);
@@ -98,7 +98,7 @@ namespace Game3
             }
         }
 
-        void ChoiseWeather()
+        void ChooseWeather()
         {
             WeatherType type;
 
