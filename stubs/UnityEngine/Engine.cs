@@ -50,7 +50,6 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.scaledClock += Time.deltaTime;
             Time.realtime += dt;
-            Time.time = (float)Time.scaledClock;
             // As in Unity, new behaviours start before the frame's physics.
             foreach (Behaviour b in Behaviours().Where(b => !b.started).ToList())
             {
@@ -227,7 +226,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime, time;
+        public static float deltaTime, unscaledDeltaTime;
         public static float timeScale = 1;
         internal static double scaledClock, realtime;
     }
